@@ -48,8 +48,8 @@ namespace Experior7ProjectTemplatesInstaller
             // all that initialization does. Removing it would leave the method with no awaits,
             // which the compiler flags for an async method. It would still return a completed
             // task, never null.
-            await this.JoinableTaskFactory.SwitchToMainThreadAsync(cancellationToken);
             // When initialized asynchronously, the current thread may be a background thread at this point.
+            await this.JoinableTaskFactory.SwitchToMainThreadAsync(cancellationToken);
         }
 
         #endregion
